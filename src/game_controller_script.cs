@@ -629,6 +629,9 @@ public class game_controller_script : MonoBehaviour
 #endif
 
         interstitial = new InterstitialAd(adUnitId);
+        interstitial.OnAdLoaded += OnAdLoaded;
+        interstitial.OnAdClosed += OnAdClosed;
+        interstitial.OnAdFailedToLoad += OnFail;
 
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
@@ -661,8 +664,7 @@ public class game_controller_script : MonoBehaviour
     {
         interstitial.Destroy();
         interstitial = null;
-        AdRequest request = new AdRequest.Builder().Build();
-        interstitial.LoadAd(request);
+        RequestInterstitial();
     }
 
     public void pause_on()
