@@ -38,9 +38,9 @@ public class sledge : MonoBehaviour
             if (!tracker.enabled) { rb.velocity = Vector3.zero; return; }
             turn = Mathf.Clamp(Vector3.Dot(transform.right, (tracker.target - transform.position).normalized) * 5, -1, 1);
         }
-        transform.Rotate(0, turn * torque / 5 * Time.deltaTime, 0);
+        transform.Rotate(0, turn * torque / 5 * Time.deltaTime, 0);   // full lock: torque / 5 degrees a second
         rb.AddForce(transform.forward * speed);
-        rb.AddForce(-transform.right * Vector3.Dot(rb.velocity, transform.right) * friction * 5 * rb.mass);
+        rb.AddForce(-transform.right * Vector3.Dot(rb.velocity, transform.right) * friction * 5 * rb.mass);   // grip against the sideways slide
         if (!tracker.enabled)
         {
             if (!finished && Vector3.Distance(transform.position, lastDir) < 5) controller.location_destination();
