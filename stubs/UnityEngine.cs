@@ -389,9 +389,9 @@ namespace UnityEngine
         static void call_all(string name)
         {
             List<MonoBehaviour> list;
-            while ((list = behaviours().Where(b => !b.started).ToList()).Count > 0)
-                foreach (MonoBehaviour b in list) { b.started = true; call(b, "Start"); }
-            foreach (MonoBehaviour b in behaviours())
+            while ((list = behaviours()).Any(b => !b.started))
+                foreach (MonoBehaviour b in list.Where(b => !b.started)) { b.started = true; call(b, "Start"); }
+            foreach (MonoBehaviour b in list)
                 if (b.enabled && b.gameObject.activeInHierarchy) call(b, name);
         }
 
