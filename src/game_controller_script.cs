@@ -380,6 +380,7 @@ public class game_controller_script : MonoBehaviour
                 tx_win_lose.text = "YOU WIN!";
                 head_win_lose.color = new Vector4(0f, 0.85f, 0.64f, 1f);
                 if (sledge_copy[0].leader_position == 1) earn_money = earn_money_m[current_level];
+                else earn_money = 0;
                 star_count_result = 2;
                 win = true;
             }
@@ -615,6 +616,7 @@ public class game_controller_script : MonoBehaviour
         start = false; pre_start = false; finish = false; timer_off = false;
         timer = 0.0f; current_location = 0; tmp_pos_1 = 0; time_delta = 0; game_time = 0;
         time_milis = 0; time_seconds = 0; time_minutes = 0; stpr = false;
+        interstitial.Destroy();
         Start();
     }
 
@@ -656,8 +658,7 @@ public class game_controller_script : MonoBehaviour
     public void OnAdClosed(object sender, System.EventArgs args)
     {
         interstitial.Destroy();
-        AdRequest request = new AdRequest.Builder().Build();
-        interstitial.LoadAd(request);
+        RequestInterstitial();
     }
 
     public void OnFail(object sender, System.EventArgs args)

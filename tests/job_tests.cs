@@ -256,7 +256,10 @@ public class job_tests
         int shown = InterstitialAd.shown;
         r.win_race();
         Assert.Equal(shown + 1, InterstitialAd.shown);
-        // Closing the ad destroys it, so its reload fails and OnFail puts a new, loaded ad in its place.
+        // Closing the ad, or a failed load, destroys it and puts a new, loaded ad in its place.
+        Assert.NotSame(ad, ad = (InterstitialAd)field.GetValue(r.c));
+        Assert.True(ad.IsLoaded());
+        r.c.OnFail(ad, System.EventArgs.Empty);
         Assert.NotSame(ad, field.GetValue(r.c));
         Assert.True(((InterstitialAd)field.GetValue(r.c)).IsLoaded());
     }
