@@ -84,16 +84,15 @@ public class game_controller_script : MonoBehaviour
         btn_click = audio_btn_clk.GetComponent<AudioSource>();
         game_time = 0;
         current_level = PlayerPrefs.GetInt("cur_l");
-        MotionBlur cc1 = GameObject.Find("Main Camera").GetComponent<MotionBlur>();
         m_camera = GameObject.Find("Main Camera");
         music_player = GetComponentInChildren<AudioSource>();
         old_theme = Random.Range(0, music_list.Length);
-        arrow = GameObject.Find("Main Camera").gameObject.transform.Find("arrow").GetComponent<arrow_script>();
+        arrow = GameObject.Find("Main Camera").transform.Find("arrow").GetComponent<arrow_script>();
         time_delta = timer_arr[current_level];
         QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("graphics_mode"));
-        music_player.volume = PlayerPrefs.GetInt("mus_volume") / 100.0f; ;
-        sound_coin.volume = PlayerPrefs.GetInt("snd_volume") / 100.0f; ;
-        btn_click.volume = PlayerPrefs.GetInt("snd_volume") / 100.0f; ;
+        music_player.volume = PlayerPrefs.GetInt("mus_volume") / 100.0f;
+        sound_coin.volume = PlayerPrefs.GetInt("snd_volume") / 100.0f;
+        btn_click.volume = PlayerPrefs.GetInt("snd_volume") / 100.0f;
         load_level();
         if (sledge_copy_count > 1)
             for (int i = 0; i < sledge_copy_count; i++)
@@ -161,7 +160,7 @@ public class game_controller_script : MonoBehaviour
             if (time_delta < 10000)
             {
                 tx_timer.color = new Vector4(1, 1f - (time_milis / 1000f), 1f - (time_milis / 1000f), 1);
-                tx_timer.transform.localScale = new Vector2(1.0f + ((float)time_milis / 2000f), 1.0f + ((float)time_milis / 2000f));
+                tx_timer.transform.localScale = new Vector2(1.0f + (time_milis / 2000f), 1.0f + (time_milis / 2000f));
             }
             else
             {
@@ -189,7 +188,7 @@ public class game_controller_script : MonoBehaviour
             if (time_delta < 10000)
             {
                 tx_timer.color = new Vector4(1, 1f - (time_milis / 1000f), 1f - (time_milis / 1000f), 1);
-                tx_timer.transform.localScale = new Vector2(1.0f + ((float)time_milis / 2000f), 1.0f + ((float)time_milis / 2000f));
+                tx_timer.transform.localScale = new Vector2(1.0f + (time_milis / 2000f), 1.0f + (time_milis / 2000f));
             }
             else
             {
@@ -530,7 +529,7 @@ public class game_controller_script : MonoBehaviour
         material_car[0].SetColor("_BaseColor", car_colors[PlayerPrefs.GetInt("c_" + cur_car + "_c")]);
         material_car[0].SetTexture("_MainTex", Stickers_textures[PlayerPrefs.GetInt("c_" + cur_car + "_s")]);
         if (PlayerPrefs.GetInt("s_m_" + cur_car) != m_cars[cur_car]) { cur_car = 0; }
-        sledge_copy[0] = Instantiate(sledge_original[cur_car]) as sledge;
+        sledge_copy[0] = Instantiate(sledge_original[cur_car]);
         sledge_copy[0].transform.SetPositionAndRotation(GameObject.Find("s_1").transform.position, GameObject.Find("s_1").transform.rotation);
         sledge_copy[0].isBot = false;
         if (cur_car == 5)
@@ -539,15 +538,15 @@ public class game_controller_script : MonoBehaviour
             sledge_copy[0].height = 1.5f;
         sledge_copy[0].sledge_go.transform.Find("car").gameObject.transform.Find("Body_LOD0").gameObject.GetComponentInChildren<Renderer>().material = material_car[0];
         sledge_copy[0].sledge_go.transform.Find("car").gameObject.transform.Find("Body_LOD1").gameObject.GetComponentInChildren<Renderer>().material = material_car[0];
-        sledge_copy[0].speed = car_powers[cur_car] + car_powers[cur_car] / 5 * (PlayerPrefs.GetInt("c_" + cur_car + "_pe") / 10.0f); ;
+        sledge_copy[0].speed = car_powers[cur_car] + car_powers[cur_car] / 5 * (PlayerPrefs.GetInt("c_" + cur_car + "_pe") / 10.0f);
         sledge_copy[0].torque = car_manages[cur_car] + car_manages[cur_car] / 2 * (PlayerPrefs.GetInt("c_" + cur_car + "_m") / 10.0f);
-        sledge_copy[0].friction = car_frictions[cur_car] + (car_frictions[cur_car] / 2) * (PlayerPrefs.GetInt("c_" + cur_car + "_lf") / 10.0f); ;
+        sledge_copy[0].friction = car_frictions[cur_car] + (car_frictions[cur_car] / 2) * (PlayerPrefs.GetInt("c_" + cur_car + "_lf") / 10.0f);
         AudioSource player = sledge_copy[0].GetComponent<AudioSource>();
         player.volume = PlayerPrefs.GetInt("snd_volume") / 100.0f;
         //Bot cars
         for (int i = 1; i < sledge_copy_count; i++)
         {
-            sledge_copy[i] = Instantiate(sledge_original[bot_models[current_level, i]]) as sledge;
+            sledge_copy[i] = Instantiate(sledge_original[bot_models[current_level, i]]);
             if (sledge_copy_count == 2)
                 sledge_copy[i].transform.SetPositionAndRotation(GameObject.Find("s_8").transform.position, GameObject.Find("s_8").transform.rotation);
             else
@@ -555,7 +554,7 @@ public class game_controller_script : MonoBehaviour
             sledge_copy[i].isBot = true;
             sledge_copy[i].sledge_go.transform.Find("car").gameObject.transform.Find("Body_LOD0").gameObject.GetComponentInChildren<Renderer>().material = material_car[i];
             sledge_copy[i].sledge_go.transform.Find("car").gameObject.transform.Find("Body_LOD1").gameObject.GetComponentInChildren<Renderer>().material = material_car[i];
-            sledge_copy[i].speed = bot_powers[current_level] * ((float)car_weights[bot_models[current_level, i]] / 250.0f);
+            sledge_copy[i].speed = bot_powers[current_level] * (car_weights[bot_models[current_level, i]] / 250.0f);
             if (bot_models[current_level, i] == 5) sledge_copy[i].friction = bot_frictions[current_level] * 2;
             else sledge_copy[i].friction = bot_frictions[current_level];
             if (bot_models[current_level, i] == 5) sledge_copy[i].torque = 3000;
