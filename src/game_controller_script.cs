@@ -11,7 +11,7 @@ public class game_controller_script : MonoBehaviour
     public sledge[] sledge_original;
     private sledge[] sledge_copy = new sledge[8];
     private int sledge_copy_count;
-    private bool m_b, b_b;
+    private bool blur_on, b_b;
     public AudioClip[] music_list;
     public AudioClip sound_counter_1, sound_counter_2;
     private AudioSource music_player, sound_coin, btn_click;
@@ -41,7 +41,7 @@ public class game_controller_script : MonoBehaviour
     private byte[] locations_arr_15 = { 50, 13, 12, 10, 2, 1, 3, 4, 5, 6, 44, 45, 46, 47, 48, 49, 50, 39, 42, 43 };
     private byte[] locations_arr_16 = { 28, 29, 30, 32, 37, 34, 35, 36, 39, 40, 41, 38, 17, 16, 15, 14 };
     private byte[] locations_arr_17 = { 24, 25, 26, 13, 12, 10, 14, 15, 19, 20, 21, 22, 23, 49, 48, 47, 46, 45, 44, 9 };
-    private int r1, r2;
+    private int ahead, behind;
     private byte[] locations_arr;
     private byte[] laps_total_m = { 1, 1, 1, 1, 2, 1, 1, 2, 1, 1, 1, 2, 1, 1, 1, 1, 3, 1, 2, 1, 1, 2, 2, 1, 1, 1, 3, 3, 1, 1, 2, 1, 2, 1, 1, 2, 1, 1, 2, 3, 1, 3, 2, 1, 3, 1, 1, 3, 1, 1, 3, 4, 2, 1, 1, 1, 2, 2, 2, 1, 3, 1, 3, 1, 1, 2, 3, 3, 1, 1, 1, 3, 2, 4, 1, 1, 3, 1, 1, 3, 3, 1, 1, 1, 3, 4, 4, 4, 1, 1, 3, 1, 2, 1, 4, 1, 1, 4, 4, 4 };
     private byte[] sledge_copy_count_m = { 4, 4, 1, 2, 1, 1, 1, 4, 2, 1, 1, 4, 4, 1, 2, 1, 2, 1, 4, 4, 2, 1, 2, 1, 4, 1, 4, 2, 4, 1, 1, 2, 4, 1, 2, 1, 4, 1, 6, 6, 1, 4, 2, 6, 4, 1, 1, 2, 1, 4, 4, 1, 6, 1, 1, 6, 6, 1, 4, 1, 4, 1, 2, 2, 1, 1, 4, 1, 1, 2, 1, 4, 1, 6, 1, 4, 4, 2, 1, 4, 6, 1, 1, 2, 2, 1, 4, 6, 1, 1, 6, 2, 1, 1, 6, 2, 1, 4, 4, 2 };
@@ -68,7 +68,7 @@ public class game_controller_script : MonoBehaviour
     private GameObject simple_obj_loc, m_camera, current_map;
     public Material[] material_car;
     private arrow_script arrow;
-    private bool stpr;
+    private bool cars_started;
     private InterstitialAd interstitial;
     private int earn_money, star_count_result;
     private bool win, game_pause;
@@ -124,14 +124,14 @@ public class game_controller_script : MonoBehaviour
                     {
                         for (int f = 0; f < sledge_copy_count; f++)
                         {
-                            if (sledge_copy[f].leader_position == j + 1) r1 = f;
-                            if (sledge_copy[f].leader_position == j + 2) r2 = f;
+                            if (sledge_copy[f].leader_position == j + 1) ahead = f;
+                            if (sledge_copy[f].leader_position == j + 2) behind = f;
                         }
-                        if (sledge_copy[r1].progress < sledge_copy[r2].progress)
+                        if (sledge_copy[ahead].progress < sledge_copy[behind].progress)
                         {
-                            int tmp_pos = sledge_copy[r1].leader_position;
-                            sledge_copy[r1].set_leader_position(sledge_copy[r2].leader_position);
-                            sledge_copy[r2].set_leader_position(tmp_pos);
+                            int tmp_pos = sledge_copy[ahead].leader_position;
+                            sledge_copy[ahead].set_leader_position(sledge_copy[behind].leader_position);
+                            sledge_copy[behind].set_leader_position(tmp_pos);
                         }
                     }
                 }
@@ -216,9 +216,9 @@ public class game_controller_script : MonoBehaviour
                 case 6: start = true; break;
             }
             if (counter_pos == 5) start = true;
-            if ((counter_pos == 4) && (!stpr))
+            if ((counter_pos == 4) && (!cars_started))
             {
-                stpr = true;
+                cars_started = true;
                 pre_start = true;
                 for (int i = 0; i < sledge_copy_count; i++)
                 {
@@ -459,16 +459,16 @@ public class game_controller_script : MonoBehaviour
 
     public void motion_blur()
     {
-        MotionBlur cc1 = GameObject.Find("Main Camera").GetComponent<MotionBlur>();
-        if (m_b)
+        MotionBlur blur = GameObject.Find("Main Camera").GetComponent<MotionBlur>();
+        if (blur_on)
         {
-            m_b = false;
-            cc1.enabled = false;
+            blur_on = false;
+            blur.enabled = false;
         }
         else
         {
-            m_b = true;
-            cc1.enabled = true;
+            blur_on = true;
+            blur.enabled = true;
         }
     }
 
@@ -611,10 +611,10 @@ public class game_controller_script : MonoBehaviour
         Resources.UnloadUnusedAssets();
         dlg_restart.SetActive(false);
         finish_menu.gameObject.SetActive(false);
-        m_b = false; b_b = false; counter_scale = 1; counter_pos = 0;
+        blur_on = false; b_b = false; counter_scale = 1; counter_pos = 0;
         start = false; pre_start = false; finish = false; timer_off = false;
         timer = 0.0f; current_location = 0; tmp_pos_1 = 0; time_delta = 0; game_time = 0;
-        time_milis = 0; time_seconds = 0; time_minutes = 0; stpr = false;
+        time_milis = 0; time_seconds = 0; time_minutes = 0; cars_started = false;
         interstitial.Destroy();
         Start();
     }
