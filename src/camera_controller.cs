@@ -17,7 +17,7 @@ public class camera_controller : MonoBehaviour {
         cam = GetComponent<Camera>();
 	}
 
-    private Vector3 localVelocity;
+    private Vector3 carVelocity;
 	
 	// Only do camera movements after standard Update function has executed
 	// The is to make sure the car is already moved 
@@ -32,7 +32,7 @@ public class camera_controller : MonoBehaviour {
         
         // Set the position of the camera on the x-z plane to:
         // distance meters behind the target
-        transform.position = new Vector3(car.position.x + (-localVelocity.normalized.x)*distance, currentHeight, car.position.z + (-localVelocity.normalized.z) * distance);
+        transform.position = new Vector3(car.position.x + (-carVelocity.normalized.x)*distance, currentHeight, car.position.z + (-carVelocity.normalized.z) * distance);
 		
 		// Always look at the target
 		transform.LookAt(cam_look);
@@ -42,12 +42,12 @@ public class camera_controller : MonoBehaviour {
     private Camera cam;
     private void FixedUpdate()
     {
-        localVelocity = car.GetComponent<Rigidbody>().velocity;
+        carVelocity = car.GetComponent<Rigidbody>().velocity;
         // Below about 0.32 units/s the direction is unreliable, and a zero vector would normalize
         // to zero and put the camera on the car, so a fixed direction is used instead.
-        if (localVelocity.sqrMagnitude < 0.1f)
+        if (carVelocity.sqrMagnitude < 0.1f)
         {
-            localVelocity = Vector3.back;
+            carVelocity = Vector3.back;
         }
 
         float carSpeed = car.GetComponent<Rigidbody>().velocity.magnitude;        
